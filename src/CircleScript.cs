@@ -71,7 +71,7 @@ public class CircleScript : MonoBehaviour {
 	}
 
 	protected void handleRotate() {
-		transform.RotateAround(rotateCenter, rotationAxis, minSpeed * Time.deltaTime);
+		transform.RotateAround(rotateCenter, rotationAxis, rotateSpeed * Time.deltaTime);
 	}
 	
 	
