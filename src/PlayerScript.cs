@@ -83,8 +83,8 @@ public class PlayerScript : MonoBehaviour {
 
 	protected void createNewTrack() {
 		//create track at current position
-		GameObject playerGameObject = (GameObject)Instantiate (trackPrefab, transform.position + trackCreationDelta, transform.rotation );
-		TrackElement newTrack = playerGameObject.GetComponent<TrackElement>();
+		GameObject trackGameObject = (GameObject)Instantiate (trackPrefab, transform.position + trackCreationDelta, transform.rotation );
+		TrackElement newTrack = trackGameObject.GetComponent<TrackElement>();
 
 		trackElements.Add (newTrack);
 		
